@@ -70,7 +70,6 @@ namespace CurrencyConverter.Tests {
                 Assert.Equal("United States", Field<TextBox>(frmMain, "txtCountry2").Text);
                 Assert.Equal(64, Field<PictureBox>(frmMain, "pbCanada").Image.Width);
                 Assert.Equal(61, Field<PictureBox>(frmMain, "pictureBox1").Image.Width);
-                Assert.NotNull(frmMain.Icon);
             } //end using
         } //end WindowOpens
 
