@@ -234,8 +234,13 @@ namespace CurrencyConverter {
             //if (True) load previously saved cache file
             if (File.Exists(sCachePath)) {
                 // An existing file is always deserialized here. If it cannot be read, the
-                // exception leaves the constructor and the form is never created.
-                ccCache = LoadCache(sCachePath);
+                // converter starts with an empty cache instead.
+                try {
+                    ccCache = LoadCache(sCachePath);
+                }
+                catch {
+                    ccCache = new ConversionCache();
+                }
             } //end if 
             //if (False) create a new cache
             else {
@@ -565,11 +570,13 @@ namespace CurrencyConverter {
             CompactFormatter fmtTmp = new CompactFormatter();
             // The cast assumes the file holds a ConversionCache written by SaveCache. Any other
             // content throws here.
-            ConversionCache ccInput = ((ConversionCache)(fmtTmp.Deserialize(streamIn)));
-            
-            streamIn.Close();
-            
-            return ccInput;
+            try {
+                return ((ConversionCache)(fmtTmp.Deserialize(streamIn)));
+            }
+            //close the stream, also when the file cannot be read
+            finally {
+                streamIn.Close();
+            }
         }
         
         //function to save cache to disk when form closes to
@@ -577,7 +584,16 @@ namespace CurrencyConverter {
         private void CurrencyConverterMain_Closing(object sender, CancelEventArgs e) {
             // The cache is written only when the form closes, so rates fetched in a session that
             // ends without closing the form are lost.
-            SaveCache(ccCache, sCachePath);
+            try {
+                SaveCache(ccCache, sCachePath);
+            }
+            //if the file cannot be written, say so and close without it
+            catch (Exception ex) {
+                MessageBox.Show(ex.Message, 
+                                "Currency Converter Error", 
+                                MessageBoxButtons.OK, 
+                                MessageBoxIcon.Error);
+            }
         }
         
         private void btnConvertAmount_Click(object sender, System.EventArgs e) {

@@ -98,20 +98,26 @@ namespace CurrencyConverter.Tests {
 
         [Fact]
         public void ExitSavesCacheAndNextWindowShowsItWhenServiceUnreachable() {
-            File.Delete(sCachePath);
+            File.WriteAllText(sCachePath, "damaged");
             DateTime dtFetched = new DateTime(2004, 5, 6, 7, 8, 9);
             CurrencyConverterMain frmFirst = OpenWindow();
             Field<ConversionCache>(frmFirst, "ccCache").UpdateConversionResult(
                 new ConversionResult("Canada", "United States", 0.73f, dtFetched));
-            frmFirst.Menu.MenuItems[0].MenuItems[1].PerformClick();
+            Assert.Empty(ClickClosingDialogs(frmFirst.Menu.MenuItems[0].MenuItems[1].PerformClick));
             Assert.True(File.Exists(sCachePath));
 
-            using (CurrencyConverterMain frmNext = OpenWindow()) {
-                Assert.Equal(new[] { "Currency Converter Error" }, GetRateUnreachable(frmNext));
-                Assert.Equal("0.73", Field<TextBox>(frmNext, "txtResult").Text);
-                Assert.Equal(dtFetched.ToString(), Field<Label>(frmNext, "lblUpdateDate").Text);
-            } //end using
+            CurrencyConverterMain frmNext = OpenWindow();
+            Assert.Equal(new[] { "Currency Converter Error" }, GetRateUnreachable(frmNext));
+            Assert.Equal("0.73", Field<TextBox>(frmNext, "txtResult").Text);
+            Assert.Equal(dtFetched.ToString(), Field<Label>(frmNext, "lblUpdateDate").Text);
+
+            //a cache path that cannot be written: the window still closes, after a dialog
             File.Delete(sCachePath);
+            Directory.CreateDirectory(sCachePath);
+            Assert.Equal(new[] { "Currency Converter Error" },
+                ClickClosingDialogs(frmNext.Menu.MenuItems[0].MenuItems[1].PerformClick));
+            Assert.True(frmNext.IsDisposed);
+            Directory.Delete(sCachePath);
         } //end ExitSavesCacheAndNextWindowShowsItWhenServiceUnreachable
 
         [Fact]
