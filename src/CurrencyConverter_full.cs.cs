@@ -206,7 +206,7 @@ namespace CurrencyConverter {
         
         private System.Windows.Forms.Label lblUpdateDate;
         
-        private System.Windows.Forms.Label lblConversionResulty;
+        private System.Windows.Forms.Label lblConversionResult;
         
         private System.Windows.Forms.TextBox txtConversionResult;
         
@@ -277,7 +277,7 @@ namespace CurrencyConverter {
             this.pnlLine = new System.Windows.Forms.Panel();
             this.lblLastUpdated = new System.Windows.Forms.Label();
             this.lblUpdateDate = new System.Windows.Forms.Label();
-            this.lblConversionResulty = new System.Windows.Forms.Label();
+            this.lblConversionResult = new System.Windows.Forms.Label();
             this.txtConversionResult = new System.Windows.Forms.TextBox();
             this.lblCountry1Amount = new System.Windows.Forms.Label();
             this.txtCountry1Amount = new System.Windows.Forms.TextBox();
@@ -381,12 +381,12 @@ namespace CurrencyConverter {
             this.lblUpdateDate.Location = new System.Drawing.Point(92, 144);
             this.lblUpdateDate.Size = new System.Drawing.Size(132, 20);
             // 
-            // lblConversionResulty
+            // lblConversionResult
             // 
-            this.lblConversionResulty.Font = new System.Drawing.Font("Tahoma", 9f, System.Drawing.FontStyle.Regular);
-            this.lblConversionResulty.Location = new System.Drawing.Point(16, 216);
-            this.lblConversionResulty.Size = new System.Drawing.Size(116, 20);
-            this.lblConversionResulty.Text = "Conversion Result:";
+            this.lblConversionResult.Font = new System.Drawing.Font("Tahoma", 9f, System.Drawing.FontStyle.Regular);
+            this.lblConversionResult.Location = new System.Drawing.Point(16, 216);
+            this.lblConversionResult.Size = new System.Drawing.Size(116, 20);
+            this.lblConversionResult.Text = "Conversion Result:";
             // 
             // txtConversionResult
             // 
@@ -430,7 +430,7 @@ namespace CurrencyConverter {
             // 
             
             this.Controls.Add(this.btnConvertAmount);
-            this.Controls.Add(this.lblConversionResulty);
+            this.Controls.Add(this.lblConversionResult);
             this.Controls.Add(this.txtConversionResult);
             this.Controls.Add(this.lblCountry1Amount);
             this.Controls.Add(this.txtCountry1Amount);
