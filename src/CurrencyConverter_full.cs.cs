@@ -88,7 +88,7 @@ namespace CurrencyConverter {
             
             // Callers rely on this throw rather than a null return. The rate button's inner catch
             // turns it into the "Conversion Failed." path.
-            throw new System.Exception("Conversion rate for \'" + sCountry1 + "\' to \'" + sCountry2 + "\' not found in cache.");
+            throw new System.Exception("Conversion rate for '" + sCountry1 + "' to '" + sCountry2 + "' not found in cache.");
         } //end GetConversionResult
     } //end ConversionCache
     
@@ -111,7 +111,7 @@ namespace CurrencyConverter {
         public ConversionResult() {
             sCountry1 = "";
             sCountry2 = "";
-            sngResult = float.Parse("0");
+            sngResult = 0;
             dtUpdate = DateTime.Now;
         }
         
